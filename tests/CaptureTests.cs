@@ -33,6 +33,7 @@ namespace EvriVia.Tests
         {
             Environment.SetEnvironmentVariable("VIDEOCAP_DEVICES", null);
             Directory.Delete(temp, true);
+            Ui.Check();
         }
 
         FormCapture Open()

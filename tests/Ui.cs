@@ -16,14 +16,21 @@ namespace EvriVia.Tests
     public static class Ui
     {
         public static readonly List<string> Messages = new List<string>();
-        static readonly Queue<Func<Form, bool>> answers = new Queue<Func<Form, bool>>();
-        static Timer timer;
+        static readonly List<Func<Form, bool>> answers = new List<Func<Form, bool>>();
+        [ThreadStatic] static Timer timer;
+        static Exception failure;
 
         /// <summary>Answers the next modal form that <paramref name="answer"/> accepts (returns true for).</summary>
         public static void Then(Func<Form, bool> answer)
         {
-            answers.Enqueue(answer);
+            answers.Add(answer);
             Start();
+        }
+
+        /// <summary>Acts on the next modal form of type T, for instance a dialog of the program.</summary>
+        public static void Then<T>(Action<T> act) where T : Form
+        {
+            Then(f => { if (!(f is T)) return false; act((T)f); return true; });
         }
 
         /// <summary>Answers the next message box with <paramref name="result"/>.</summary>
@@ -32,13 +39,25 @@ namespace EvriVia.Tests
             Then(f => { if (!IsMessageBox(f)) return false; f.DialogResult = result; return true; });
         }
 
+        /// <summary>Throws the first failure of a check made inside a dialog since Reset.</summary>
+        public static void Check()
+        {
+            Exception ex = failure;
+            failure = null;
+            if (ex != null) throw new Exception("In a dialog: " + ex.Message, ex);
+        }
+
         public static void Reset()
         {
+            failure = null;
             Messages.Clear();
             answers.Clear();
             Start();
         }
 
+        // Windows Forms timers run per thread, so each test thread gets its own. The answer runs
+        // after the tick returns (BeginInvoke), so that the message boxes it opens in turn are
+        // answered by later ticks.
         static void Start()
         {
             if (timer != null) return;
@@ -47,14 +66,37 @@ namespace EvriVia.Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (!f.Visible || !f.Modal || f.Tag as string == "answered") continue;
-                    if (answers.Count > 0 && answers.Peek()(f)) { answers.Dequeue(); f.Tag = "answered"; }
-                    else if (IsMessageBox(f)) f.DialogResult = DialogResult.OK;
-                    else continue;
-                    if (IsMessageBox(f)) Messages.Add(MessageText(f));
+                    if (!f.Visible || !f.Modal) continue;
+                    if (failure != null) f.DialogResult = DialogResult.Cancel;
+                    if (failure != null || f.Tag as string == "seen") continue;
+                    f.Tag = "seen";
+                    Form form = f;
+                    f.BeginInvoke(new Action(() => Answer(form)));
                 }
             };
             timer.Start();
+        }
+
+        static void Answer(Form f)
+        {
+            if (IsMessageBox(f)) Messages.Add(MessageText(f));
+            // Taken off the list before it runs, so the dialogs it opens meet the next answers.
+            Func<Form, bool> answer = answers.FirstOrDefault();
+            if (answer != null) answers.RemoveAt(0);
+            try
+            {
+                if (answer != null && answer(f)) return;
+            }
+            catch (Exception ex)
+            {
+                // A failed check inside a dialog closes it and fails the test in Check.
+                failure = failure ?? ex;
+                f.DialogResult = DialogResult.Cancel;
+                return;
+            }
+            if (answer != null) answers.Insert(0, answer);
+            if (IsMessageBox(f)) f.DialogResult = DialogResult.OK;
+            else f.Tag = null;
         }
 
         public static bool IsMessageBox(Form f)

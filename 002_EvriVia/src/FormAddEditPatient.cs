@@ -349,7 +349,7 @@ namespace EvriVia
 				string dirPath;
 				int index;
 
-				index = filePath.LastIndexOf("\\");
+				index = filePath.LastIndexOf(Path.DirectorySeparatorChar);
 				fileName = filePath.Substring(index + 1);
 				dirPath = filePath.Substring(0, index) + "\\";
 

@@ -78,7 +78,11 @@ namespace EvriVia
         public FormImportData(System.Data.DataTable sourceTable, ref System.Data.DataTable destDt, string[] dateFields, CSqlite cSqlite)
 		{
             InitializeComponent();
+            // Mono's DataGridView loses its rows when it keeps AllCells columns sized itself, so
+            // the columns are sized once, after the table is bound.
+            dgShow.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
             dgShow.DataSource = sourceTable;
+            dgShow.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
             
             sTable = sourceTable;
             dgSn.DataSource = destDt;

@@ -68,7 +68,7 @@ namespace MyAxViewClass
         private Size frameSize;
         private GroupBox gbRecord;
         private Label lShot;
-        private bool loading;
+        private bool loading = true;
         private string hn;
         private int deviceID;
         private int videoInputID;
@@ -518,8 +518,8 @@ namespace MyAxViewClass
 
         private void FormCapture_Load(object sender, EventArgs e)
         {
-            // With no capture device the method returns before the config is read, before the foot
-            // switch is set up and before loading is set.
+            // With no capture device the method returns before the config is read and before the
+            // foot switch is set up; loading stays true, so exit writes nothing to the config.
             if (axVideoCap1.GetDeviceCount() == 0)
             {
                 MessageBox.Show("ไม่พบกล้องหรืออุปกรณ์จับภาพบนเครื่องนี้",
@@ -1479,6 +1479,12 @@ namespace MyAxViewClass
 
         private void bQuery_Click(object sender, EventArgs e)
         {
+            tFootName.Text = m_footName;
+            string[] joys = jst.FindJoysticks();
+            if (joys == null)
+                tFootName.Text = "Footswitch device not found";
+            else
+                connectFootStramp(joys);
         }
 
         private void bExeStart_Click(object sender, EventArgs e)
