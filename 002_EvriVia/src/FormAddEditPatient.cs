@@ -66,6 +66,8 @@ namespace EvriVia
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			// A Custom format with no pattern shows the short date on Windows, but nothing under Mono.
+			dBirthDate.CustomFormat = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
             this.m_patientID = patientID;
             this.m_cSqlite = cSqlite;
 			m_bAddNew = bAddNew;

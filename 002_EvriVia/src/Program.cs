@@ -44,32 +44,31 @@ namespace EvriVia
 				switch (args.Length > 0 ? args[0] : "")
 				{
 					case "addpatient":
-						new FormAddEditPatient(true, 0, db).ShowDialog();
-						return 0;
+						return Dialog(new FormAddEditPatient(true, 0, db));
 					case "editpatient":
-						new FormAddEditPatient(false, Convert.ToInt32(args[1]), db).ShowDialog();
-						return 0;
+						return Dialog(new FormAddEditPatient(false, Convert.ToInt32(args[1]), db));
 					case "addphysician":
-						new FormEditPhysician(true, 0, db).ShowDialog();
-						return 0;
+						return Dialog(new FormEditPhysician(true, 0, db));
 					case "editphysician":
-						new FormEditPhysician(false, Convert.ToInt32(args[1]), db).ShowDialog();
-						return 0;
+						return Dialog(new FormEditPhysician(false, Convert.ToInt32(args[1]), db));
 					case "footswitch":
-						FormEditFootStramp foot = new FormEditFootStramp();
-						if (foot.ShowDialog() == DialogResult.OK)
-							Console.WriteLine(foot.EnableFootDevice + " " + foot.FootDeviceName);
+						using (FormEditFootStramp foot = new FormEditFootStramp())
+						{
+							if (foot.ShowDialog() == DialogResult.OK)
+								Console.WriteLine(foot.EnableFootDevice + " " + foot.FootDeviceName);
+						}
 						return 0;
 					case "video":
-						FormEditVideo video = new FormEditVideo();
-						if (args.Length > 1)
-							video.MaxRacordTime = Convert.ToInt32(args[1]);
-						if (video.ShowDialog() == DialogResult.OK)
-							Console.WriteLine(video.MaxRacordTime);
+						using (FormEditVideo video = new FormEditVideo())
+						{
+							if (args.Length > 1)
+								video.MaxRacordTime = Convert.ToInt32(args[1]);
+							if (video.ShowDialog() == DialogResult.OK)
+								Console.WriteLine(video.MaxRacordTime);
+						}
 						return 0;
 					case "reports":
-						new FormHisReportBrowser(args[1], args[2], args[3]).ShowDialog();
-						return 0;
+						return Dialog(new FormHisReportBrowser(args[1], args[2], args[3]));
 					case "capture":
 						Application.Run(Capture(args.Skip(1).ToArray()));
 						return 0;
@@ -84,6 +83,14 @@ namespace EvriVia
 			}
 			Console.Error.WriteLine(usage);
 			return 1;
+		}
+
+		// Disposed here, on the UI thread: Mono fails when the finalizer disposes a form.
+		private static int Dialog(Form dialog)
+		{
+			using (dialog)
+				dialog.ShowDialog();
+			return 0;
 		}
 
 		/// <summary>
