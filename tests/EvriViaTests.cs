@@ -199,7 +199,6 @@ namespace EvriVia.Tests
             source.Rows.Add("John", "Smith", "01/02/1957");
             source.Rows.Add("Jane", "Smith", "02/02/1958");
             DataTable dest = Db().LoadPatientID(0);
-            dest.Rows.Add(null, "", "John", "Smith", "01/01/1970", "HN11");
             using (FormImportData f = Ui.Show(new FormImportData(source, ref dest, new[] { "BirthDate" }, Db())))
             {
                 foreach (string field in new[] { "FirstName", "LastName" })

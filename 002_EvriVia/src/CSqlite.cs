@@ -36,7 +36,7 @@ namespace ClassSqlite
 
 		public DataTable LoadPatientID(int id)
 		{
-			return query("SELECT * FROM Patient WHERE PatientID = @p0", id);
+			return query("SELECT * FROM Patient WHERE @p0 = 0 OR PatientID = @p0", id);
 		}
 
 		public DataTable LoadPhysicianID(int id)
