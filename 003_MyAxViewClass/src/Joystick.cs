@@ -35,7 +35,7 @@ namespace FootStramp
 
         public void AcquireJoystick(string name)
         {
-            if (Array.IndexOf(FootSwitchDevices.Names(), name) < 0)
+            if (!FootSwitchDevices.IsPlugged(name))
                 throw new Exception("Footswitch device not found: " + name);
             deviceName = name;
             pressed = FootSwitchDevices.IsPressed(name);
