@@ -273,6 +273,12 @@ namespace EvriVia.Tests
                 Key(form, Keys.Home);
                 Key(form, Keys.Alt | Keys.C);
                 Key(form, Keys.Alt | Keys.S);
+                bool finished = false;
+                form.OnFinishClipRecEvent += delegate { finished = true; };
+                Key(form, Keys.Alt | Keys.P);                       // nothing is recorded: no pause,
+                Key(form, Keys.Alt | Keys.T);                       // no stop and no clip
+                Assert.False(finished);
+                Assert.Equal("Pause", Ui.Get<Button>(form, "btnPause").Text);
                 Assert.Equal(5, Ui.Messages.Count(m => m.Contains("Invalid License")));
                 Assert.Equal("0", Ui.Get<Label>(form, "lShot").Text);
                 Assert.False(Cap(form).CaptureMode);

@@ -167,6 +167,8 @@ namespace EvriVia.Tests
             Ui.Then<FormImportData>(f =>
             {
                 Assert.Equal("2", Ui.Get<TextBox>(f, "tCSVcount").Text);
+                Ui.Click(f, "bMap");                        // no field chosen: nothing mapped
+                Assert.Equal("", Ui.Get<TextBox>(f, "tMapResult").Text);
                 Ui.Click(f, "bAutoMap");
                 Assert.Equal(5, Ui.Get<TextBox>(f, "tMapResult").Lines.Count(l => l.Contains("->")));
                 Ui.Click(f, "bTransform");                  // en-GB reads 2530 as a year of the Christian era: fine
@@ -174,6 +176,7 @@ namespace EvriVia.Tests
                 Ui.Get<ComboBox>(f, "cbCulture").SelectedItem = "th-TH";
                 Assert.StartsWith("d/M/yyyy", Ui.Get<Label>(f, "lCulture").Text);
                 Ui.Click(f, "bTransform");
+                Ui.Click(f, "bTransform");                  // replaces the rows of the first click
                 Assert.Equal("2", Ui.Get<TextBox>(f, "tTransCount").Text);
                 Ui.Click(f, "bUpdateDestTable");
             });
@@ -210,6 +213,18 @@ namespace EvriVia.Tests
                 Ui.Click(f, "bDup");
                 Assert.True(Ui.Said("มีข้อมูลซ้ำจำนวนทั้งสิ้น =1"));
 
+                // A third field is listed, a fourth refused, and the check still finds the row.
+                foreach (string field in new[] { "FirstName", "LastName" })
+                {
+                    Ui.Get<ComboBox>(f, "cbSource").SelectedItem = field;
+                    Ui.Get<ComboBox>(f, "cbDest").SelectedItem = field;
+                    Ui.Click(f, "bAddDup");
+                }
+                Assert.EndsWith(" and CheckDupFieldFirstName->FirstName\r\n", Ui.Get<TextBox>(f, "tDupCheckList").Text);
+                Assert.True(Ui.Said("เลือกตรวจสอบข้อมูลซ้ำได้สูงสุด 3 ฟิลด์"));
+                Ui.Click(f, "bDup");
+                Assert.Equal(2, Ui.Messages.Count(m => m.Contains("มีข้อมูลซ้ำจำนวนทั้งสิ้น =1")));
+
                 Ui.Click(f, "bAutoMap");
                 Ui.Get<ComboBox>(f, "cbCulture").SelectedItem = "th-TH";
                 Ui.Click(f, "bTransform");
@@ -238,6 +253,19 @@ namespace EvriVia.Tests
             });
             Program.Run(new[] { "addphysician" });
             Assert.True(Ui.Said("ชื่อ และนามสกุล ที่กรอกนั้นมีอยู่ในระบบข้อมูล"));
+            Assert.Equal(1, Db().LoadInitialDoc().Rows.Count);
+
+            // A listed title typed into the box, not picked from the list, is not added again.
+            Ui.Then<FormEditPhysician>(f =>
+            {
+                ComboBox initial = Ui.Get<ComboBox>(f, "comboInitial");
+                initial.SelectedIndex = -1;
+                Ui.Get<TextBox>(initial, "textbox_ctrl").Text = "Dr.";
+                Ui.Get<TextBox>(f, "tFirstName").Text = "Boon";
+                Ui.Click(f, "bOK");
+            });
+            Program.Run(new[] { "addphysician" });
+            Assert.Equal("Dr.", Db().LoadPhysicianID(2).Rows[0]["Initial"]);
             Assert.Equal(1, Db().LoadInitialDoc().Rows.Count);
         }
 

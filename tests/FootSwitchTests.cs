@@ -77,8 +77,10 @@ namespace EvriVia.Tests
         [Fact]
         public void SetupWithNoDeviceSaysSoAndQueryFindsThemLater()
         {
+            NumericUpDown counter = null;
             Ui.Then<FormEditFootStramp>(f =>
             {
+                counter = Ui.Get<NumericUpDown>(f, "nUD");
                 Assert.Equal("Footswitch device not found", Text(f, "lStatus"));
                 Plug("Pedal A");
                 Plug("Pedal B");
@@ -91,6 +93,27 @@ namespace EvriVia.Tests
             });
             Program.Run(new[] { "footswitch" });
             Assert.Equal("True Pedal A", output.ToString().Trim());
+            Press("Pedal A");                               // the closed dialog no longer polls
+            Assert.Equal(1, counter.Value);
+        }
+
+        [Fact]
+        public void SetupTakesTheDeviceTheCallerNamed()
+        {
+            Plug("Pedal A");
+            Plug("Pedal B");
+            Ui.Then<FormEditFootStramp>(f =>
+            {
+                Press("Pedal B");
+                Assert.Equal(1, Ui.Get<NumericUpDown>(f, "nUD").Value);
+                Ui.Click(f, "bOK");
+            });
+            using (FormEditFootStramp setup = new FormEditFootStramp())
+            {
+                setup.FootDeviceName = "Pedal B";
+                setup.ShowDialog();
+                Assert.Equal("Pedal B", setup.FootDeviceName);
+            }
         }
 
         [Fact]

@@ -51,7 +51,9 @@ namespace ImageViewCls
                 if (value != null) 
 				{
 					// The clone is taken before the image is handed to imageControl1, so it holds
-					// the picture as it was first supplied.
+					// the picture as it was first supplied. The clone of the last picture goes.
+					if (copyImage != null && copyImage != value)
+						copyImage.Dispose();
 					copyImage = (Image)value.Clone();
                     imageControl1.Image = value;
                     imageControl1.fittoscreen();
@@ -189,6 +191,8 @@ namespace ImageViewCls
                 {
                     components.Dispose();
                 }
+                if(copyImage != null)
+                    copyImage.Dispose();
             }
             base.Dispose( disposing );
         }

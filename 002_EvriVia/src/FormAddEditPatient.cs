@@ -113,7 +113,7 @@ namespace EvriVia
 
 					string initial = dt.Rows[0]["Initial"].ToString();
 					// A stored initial that is not in the list is still shown as typed text.
-					// SelectedIndex stays -1, so saving then adds it as a new initial in
+					// It matches no listed initial, so saving then adds it as a new initial in
 					// bOK_Click.
 					int index = comboInitial.FindStringExact(initial);
 					if (index >= 0)
@@ -505,8 +505,8 @@ namespace EvriVia
                 }
 
                 // This runs only after the patient row is saved, so a duplicate-key failure never
-                // adds the initial.
-                if (comboInitial.SelectedIndex < 0)
+                // adds the initial; a listed initial that was typed in is not added again.
+                if (comboInitial.FindStringExact(initial) < 0)
                     MessageBox.Show("Add New Initial for Patient: " + m_cSqlite.AddInitiaPat(initial).ToString() + "Rows");
 
                 DialogResult = DialogResult.OK;

@@ -74,6 +74,9 @@ namespace EvriVia
 			{
 				if(components != null)
 					components.Dispose();
+				// Stops polling, so no press reaches the closed dialog.
+				if(jst != null)
+					jst.ReleaseJoystick();
 			}
 			base.Dispose( disposing );
 		}
@@ -155,6 +158,7 @@ namespace EvriVia
 			// nUD
 			// 
 			this.nUD.Location = new System.Drawing.Point(512, 130);
+			this.nUD.Maximum = int.MaxValue;
 			this.nUD.Name = "nUD";
 			this.nUD.ReadOnly = true;
 			this.nUD.Size = new System.Drawing.Size(77, 26);
@@ -239,10 +243,11 @@ namespace EvriVia
 				}
 				if (this.comboDevice.Items.Count > 0)
 				{
-					// Setting SelectedIndex raises comboDevice_SelectedIndexChanged, which
-					// acquires the device only when there are two or more; a single device is
-					// acquired just below instead.
-					this.comboDevice.SelectedIndex = 0;
+					// The device the caller named through FootDeviceName is chosen when found,
+					// else the first. Setting SelectedIndex raises comboDevice_SelectedIndexChanged,
+					// which acquires the device only when there are two or more; a single device
+					// is acquired just below instead.
+					this.comboDevice.SelectedIndex = Math.Max(0, Array.IndexOf(devices, m_footName));
 				}
 				if (this.comboDevice.Items.Count == 1)
 				{

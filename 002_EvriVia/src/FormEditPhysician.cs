@@ -224,9 +224,10 @@ namespace EvriVia
 						m_cSqlite.AddPhysician(selectedInitial,this.tFirstName.Text,this.tLastName.Text).ToString() + 
 						" Rows");
 				}
-				// No selection means the text matches no listed title; it is added only after the
-				// physician row is written, so a failed save adds nothing.
-				if (comboInitial.SelectedIndex < 0)
+				// A title typed in rather than picked still matches a listed one, so the list is
+				// searched; a new title is added only after the physician row is written, so a
+				// failed save adds nothing.
+				if (comboInitial.FindStringExact(selectedInitial) < 0)
 				{
 					MessageBox.Show("Add New Initial for Doctor: " + 
 						m_cSqlite.AddInitialDoc(selectedInitial).ToString() + 

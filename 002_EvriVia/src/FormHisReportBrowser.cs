@@ -277,27 +277,36 @@ namespace EvriVia
 						"\nReport Name: "+lv.SubItems[2].Text;
 					filePath =setupHisRptPath+@"\"+lv.Text;
 
-					if (deleteAll)
+					// A file that cannot be deleted (open elsewhere, read-only) is reported, and the
+					// rest are still tried.
+					try
 					{
-						// Files already gone are skipped and not counted.
-						if (System.IO.File.Exists(filePath))
+						if (deleteAll)
 						{
-							System.IO.File.Delete(filePath);
-							deletedItem++;
-						}
-
-					}
-					else
-					{
-						if (MessageBox.Show("Are you sure to Delete: "+fileInfo+"\n\nfrom the list?",
-							"WARNING!",MessageBoxButtons.YesNo) == DialogResult.Yes)
-						{
+							// Files already gone are skipped and not counted.
 							if (System.IO.File.Exists(filePath))
 							{
 								System.IO.File.Delete(filePath);
 								deletedItem++;
 							}
+
 						}
+						else
+						{
+							if (MessageBox.Show("Are you sure to Delete: "+fileInfo+"\n\nfrom the list?",
+								"WARNING!",MessageBoxButtons.YesNo) == DialogResult.Yes)
+							{
+								if (System.IO.File.Exists(filePath))
+								{
+									System.IO.File.Delete(filePath);
+									deletedItem++;
+								}
+							}
+						}
+					}
+					catch (Exception ex)
+					{
+						MessageBox.Show(ex.Message);
 					}
 				}
 				this.updateListViewClip();

@@ -64,8 +64,8 @@ namespace EvriVia
         private ArrayList fieldTrans = new ArrayList();
         private ArrayList fieldDups = new ArrayList();
         /// <summary>
-        /// Every row added by Transform, across all clicks, until cleared. bClearTransform deletes
-        /// this list and bUpdateDestTable saves it.
+        /// Every row added by the last Transform, until cleared. bClearTransform deletes this list
+        /// and bUpdateDestTable saves it.
         /// </summary>
         private ArrayList newRow = new ArrayList();  //26/05/2021
         private Label lStatus;
@@ -525,6 +525,12 @@ namespace EvriVia
                 return;
             }
             this.Cursor = Cursors.WaitCursor;
+            // A new Transform replaces the rows of the last one, so each source row is saved once.
+            foreach (DataRow drDel in this.newRow)
+            {
+                drDel.Delete();
+            }
+            this.newRow.Clear();
 
             CultureInfo ci;
             ci = new CultureInfo(cbCulture.SelectedItem.ToString());
@@ -583,8 +589,7 @@ namespace EvriVia
 
                     //new record
                     recCount++;
-                    // Each click appends a full copy of the source rows. tTransCount shows only
-                    // this click's count while newRow keeps growing.
+                    // tTransCount shows this click's count, which is what newRow holds.
                     dTable.Rows.Add(newRow);
                     this.newRow.Add(newRow);
                 }//foreach
@@ -607,6 +612,8 @@ namespace EvriVia
 
         private void bMap_Click(object sender, EventArgs e)
         {
+            if (cbSource.SelectedItem == null || cbDest.SelectedItem == null)
+                return;
             mapField mp = new mapField(cbSource.SelectedItem.ToString(), cbDest.SelectedItem.ToString());
             this.fieldTrans.Add(mp);
             this.tMapResult.Text += mp.sourceField + "->" + mp.destField + "\r\n";
@@ -719,8 +726,10 @@ namespace EvriVia
                     int colNo = 0;
                     foreach (DataRow drd in dTable.Rows)
                     {
-                        // Only one to three fields are handled. With more, no case runs and the
-                        // check reports no duplicates.
+                        // A row deleted in the grid is still in the table but not in the grid.
+                        if (drd.RowState == DataRowState.Deleted)
+                            continue;
+                        // bAddDup_Click allows one to three fields.
                         switch (fieldDups.Count)
                         {
                             case 1:
@@ -817,14 +826,15 @@ namespace EvriVia
                 MessageBox.Show("ท่านได้เลือกรายการทั้งใน Source Field และ Destination Field เพื่อตรวจสอบข้อมูลซ้ำ");
                 return;
             }
+            if (fieldDups.Count == 3)
+            {
+                MessageBox.Show("เลือกตรวจสอบข้อมูลซ้ำได้สูงสุด 3 ฟิลด์");
+                return;
+            }
             fieldDups.Add(fl);
             if (fieldDups.Count == 1)
             {
                 tDupCheckList.Text += "CheckDupField" + fl.sourceField + "->" + fl.destField + "\r\n";
-            }
-            else if (fieldDups.Count == 3)
-            {
-                MessageBox.Show("เลือกตรวจสอบข้อมูลซ้ำได้สูงสุด 3 ฟิลด์");
             }
             else
             {
@@ -858,8 +868,7 @@ namespace EvriVia
         /// </summary>
         private void bUpdateDestTable_Click(object sender, EventArgs e)
         {
-            // Guards on the last Transform count, but the save loop below covers every row in
-            // newRow.
+            // The last Transform count is the number of rows in newRow.
             if (tTransCount.Text == "0")
             {
                 MessageBox.Show("ยังไม่มีรายการข้อมูลคนไข้ที่เพิ่มเข้ามาในระบบ เพื่อบันทึกลง SQLite");

@@ -273,8 +273,9 @@ namespace MyAxViewClass
 
         private void FormCapture_KeyUp(object sender, KeyEventArgs e)
         {
-            // The hotkeys call the click handlers directly, so they run even while the matching
-            // button is disabled. Modifiers must be exactly Alt, so Ctrl+Alt+C does nothing.
+            // The hotkeys call the click handlers directly; those of the record buttons and Exit
+            // act only while their button is enabled. Modifiers must be exactly Alt, so Ctrl+Alt+C
+            // does nothing.
             if ((e.KeyData == Keys.Home) || ((e.Modifiers == Keys.Alt)&&(e.KeyCode==Keys.C)))
             {
                 bFrame_Click(sender, e);
@@ -282,28 +283,33 @@ namespace MyAxViewClass
             }
             if ((e.Modifiers == Keys.Alt) && (e.KeyCode == Keys.S))
             {
-                btnStart_Click(sender, e);
+                if (btnStart.Enabled)
+                    btnStart_Click(sender, e);
                 return;
             }
             if ((e.Modifiers == Keys.Alt) && (e.KeyCode == Keys.P))
             {
-                btnPause_Click(sender, e);
+                if (btnPause.Enabled)
+                    btnPause_Click(sender, e);
                 return;
             }
             if ((e.Modifiers == Keys.Alt) && (e.KeyCode == Keys.T))
             {
-                btnStop_Click(sender, e);
+                if (btnStop.Enabled)
+                    btnStop_Click(sender, e);
                 return;
             }
             if ((e.Modifiers == Keys.Alt) && (e.KeyCode == Keys.X))
             {
-                btnExit_Click(sender, e);
+                if (btnExit.Enabled)
+                    btnExit_Click(sender, e);
                 return;
             }
         }
 
         /// <summary>
-        /// Resizing turns a running preview off, because mnuPreview_Click toggles it, and nothing
+        /// Resizing turns a running preview off, because mnuPreview_Click toggles it (a recording
+        /// goes on, as the toggle is locked then), and nothing
         /// here turns it back on. Callers that need preview afterwards must call mnuPreview_Click
         /// again, as mnuDevicesOption_Click does.
         /// </summary>
@@ -676,6 +682,9 @@ namespace MyAxViewClass
                 // Days are dropped from the display, so 25 h of recording shows 01:00:00.
                 lRecTime.Text = recTime.Hours.ToString("00") + ":" + recTime.Minutes.ToString("00") 
                                 + ":" + recTime.Seconds.ToString("00");
+                // The recording stops by itself at the limit given to the constructor.
+                if (recTime >= recLimit)
+                    btnStop_Click(sender, e);
             }
             else
             {
@@ -1398,8 +1407,6 @@ namespace MyAxViewClass
                 {
                     MessageBox.Show("No Have right to access file!\r\nกรูณาตรวจสอบ Folder เก็บไฟล์ Video ว่ามีจริงหรือไม่?");
                 }
-
-                btnStop.Enabled = true;
             }
             catch (Exception exc)
             {
@@ -1407,17 +1414,26 @@ namespace MyAxViewClass
                 btnExit.Enabled = true;
                 mnuExit.Enabled = true;
             }
+            // ax_video_start enables Stop only once the capture runs; otherwise the buttons and the
+            // timer go back to the idle state.
+            if (!btnStop.Enabled)
+            {
+                timer1.Stop();
+                btnStart.Enabled = true;
+                btnExit.Enabled = true;
+                btnPause.Enabled = false;
+                mnuExit.Enabled = true;
+            }
         }
 
         private bool HasWriteAccessToFile(string filePath)
         {
-            // Checks only that the ACL of the path can be read. It returns false just for
+            // Creates and deletes a file in the folder. It returns false just for
             // UnauthorizedAccessException; other exceptions reach the caller.
             try
             {
-                // Attempt to get a list of security permissions from the file.
-                // This will raise an exception if the path is read only or do not have access to view the permissions.
-                File.GetAccessControl(filePath);
+                // A folder that may not be written raises UnauthorizedAccessException.
+                using (File.Create(Path.Combine(filePath, Path.GetRandomFileName()), 1, FileOptions.DeleteOnClose)) { }
                 return true;
             }
             catch (UnauthorizedAccessException)
@@ -1617,6 +1633,10 @@ namespace MyAxViewClass
         /// </summary>
         private void mnuPreview_Click(object sender, EventArgs e)
         {
+            // The menu is disabled while recording, and so is the toggle for the code that calls
+            // it, so that nothing stops a recording but btnStop_Click.
+            if (!mnuPreview.Enabled)
+                return;
             if (mnuPreview.Checked)
             {
                 mnuPreview.Checked = false;
@@ -1898,7 +1918,8 @@ namespace MyAxViewClass
         {
             try
             {
-                // Preview is turned off before the device changes and is not restarted here.
+                // Preview is turned off before the device changes and is not restarted here; a
+                // recording goes on, and the device is used at the next start.
                 if (mnuPreview.Checked)
                 {
                     mnuPreview_Click(sender, e);
@@ -1925,8 +1946,8 @@ namespace MyAxViewClass
             videoFormatName = ((MenuItem)sender).Text;
             
             // The new format takes effect only after a restart. ControlCap looks it up again by
-            // videoFormatName.
-            if (mnuPreview.Checked)
+            // videoFormatName. A recording is not restarted; it gets the format at the next start.
+            if (mnuPreview.Checked && mnuPreview.Enabled)
             {
                 axVideoCap1.Stop();
                 axVideoCap1.CustomVideoCard = true;
