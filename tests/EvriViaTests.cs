@@ -10,7 +10,7 @@ using Xunit;
 namespace EvriVia.Tests
 {
     /// <summary>
-    /// The program's start and the dialogs of 002_EvriVia, driven as a user drives them.
+    /// The program's start and the dialogs of EvriVia, driven as a user drives them.
     /// </summary>
     public class EvriViaTests : IDisposable
     {
