@@ -307,7 +307,7 @@ namespace EvriVia.Tests
             {
                 File.WriteAllText(Path.Combine(folder, "ReportLog123_2024-01-02-03-04-05-4.pdf"), "");
                 File.WriteAllText(Path.Combine(folder, "ReportLog999_2024-01-02-03-04-05-1.pdf"), "");
-                Ui.Call(f, "updateListViewClip");
+                Ui.Call(f, "updateListViewHisRpt");
                 list = Ui.Get<ListView>(f, "listViewHisRpt");
                 list.Items[0].Selected = true;
                 Ui.Click(f, "bDelete");

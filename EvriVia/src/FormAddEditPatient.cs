@@ -86,11 +86,11 @@ namespace EvriVia
 				bDelete.Visible = !bAddNew;
 				bImport.Visible = bAddNew;
 			}
-            this.Load += new System.EventHandler(this.FormEditPhysician_Load);
+            this.Load += new System.EventHandler(this.FormAddEditPatient_Load);
 
 		}
 
-		private void FormEditPhysician_Load(object sender, System.EventArgs e)
+		private void FormAddEditPatient_Load(object sender, System.EventArgs e)
 		{
 			dtInitial = m_cSqlite.LoadInitalPat();
 			comboInitial.DataSource = dtInitial;

@@ -38,8 +38,8 @@ namespace EvriVia
 			listViewHisRpt.Columns.Add("Created Date of report",150,HorizontalAlignment.Left);
 			listViewHisRpt.Columns.Add("Report Name",250,HorizontalAlignment.Left);
 			this.toolTip1.SetToolTip(this.listViewHisRpt,"Double Click at any row to view report file");
-			this.listViewHisRpt.DoubleClick += new System.EventHandler(this.listViewClip_DoubleClick);
-			this.Load +=new EventHandler(FormClipBrowser_Load);
+			this.listViewHisRpt.DoubleClick += new System.EventHandler(this.listViewHisRpt_DoubleClick);
+			this.Load +=new EventHandler(FormHisReportBrowser_Load);
 			this.m_patient_hn = patient_hn;
 		}
 
@@ -149,7 +149,7 @@ namespace EvriVia
 		}
 		#endregion
 
-		private void updateListViewClip()
+		private void updateListViewHisRpt()
 		{
 			string[] fileNames = null;
 			try
@@ -226,7 +226,7 @@ namespace EvriVia
 			this.Close();
 		}
 
-		private void listViewClip_DoubleClick(object sender, EventArgs e)
+		private void listViewHisRpt_DoubleClick(object sender, EventArgs e)
 		{
 			try
 			{
@@ -238,14 +238,14 @@ namespace EvriVia
 			}
 		}
 
-		private void FormClipBrowser_Load(object sender, EventArgs e)
+		private void FormHisReportBrowser_Load(object sender, EventArgs e)
 		{
 			// Created on first use so GetFiles finds an empty folder instead of failing.
 			if(!Directory.Exists(setupHisRptPath)) 
 			{
 				Directory.CreateDirectory(setupHisRptPath);
 			}
-			this.updateListViewClip();
+			this.updateListViewHisRpt();
 		}
 
 		private void bDelete_Click(object sender, System.EventArgs e)
@@ -309,7 +309,7 @@ namespace EvriVia
 						MessageBox.Show(ex.Message);
 					}
 				}
-				this.updateListViewClip();
+				this.updateListViewHisRpt();
 				MessageBox.Show("History Report had been Deleted: "+deletedItem.ToString()+" Files.");
 			}
 			else

@@ -1134,7 +1134,7 @@ namespace MyAxViewClass
             this.Menu = this.mainMenu;
             this.Name = "FormCapture";
             this.Text = "MyAxCapture";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.CaptureTest_FormClosed);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FormCapture_FormClosed);
             this.gbVideo.ResumeLayout(false);
             this.gbVideo.PerformLayout();
             this.gbFootDevice.ResumeLayout(false);
@@ -1167,11 +1167,11 @@ namespace MyAxViewClass
             timer2.Stop();
             timer2.Enabled = false;
 
-            ExitCaptureTest();
+            ExitCapture();
         }
 
-        // to quit this capture test
-        private void ExitCaptureTest()
+        // to quit the capture window
+        private void ExitCapture()
         {
             // The capture control is unloaded before the form closes.
             axVideoCap1.Unload();   //to unload capture unit
@@ -1196,9 +1196,9 @@ namespace MyAxViewClass
             txtFilename_TextChanged(sender, e);
         }
 
-        private void CaptureTest_FormClosed(object sender, FormClosedEventArgs e)
+        private void FormCapture_FormClosed(object sender, FormClosedEventArgs e)
         {
-            ExitCaptureTest();
+            ExitCapture();
         }
         #endregion        
         #region User Defined Method
