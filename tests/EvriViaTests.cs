@@ -76,7 +76,7 @@ namespace EvriVia.Tests
             DataRow row = Db().LoadPatientID(1).Rows[0];
             Assert.Equal(new object[] { "Ms.", "Suda", "Dee", "HN1" }, new[] { row["Initial"], row["FirstName"], row["LastName"], row["HN"] });
             Assert.Equal(birth, Convert.ToDateTime(row["BirthDate"].ToString()));
-            Assert.Equal("Ms.", Db().LoadInitalPat().Rows[0]["Initial"]);
+            Assert.Equal("Ms.", Db().LoadInitialPat().Rows[0]["Initial"]);
         }
 
         [Fact]
@@ -105,7 +105,7 @@ namespace EvriVia.Tests
             Assert.Equal(2, Ui.Messages.Count(m => m.StartsWith("WARNING") && m.Contains("ข้อมูลซ้ำกันไม่ได้")));
             Assert.Equal(1, Db().LoadPatientID(1).Rows.Count);
             Assert.Equal(0, Db().LoadPatientID(2).Rows.Count);
-            Assert.Equal(0, Db().LoadInitalPat().Rows.Count);
+            Assert.Equal(0, Db().LoadInitialPat().Rows.Count);
         }
 
         [Fact]
@@ -113,7 +113,7 @@ namespace EvriVia.Tests
         {
             DateTime birth = new DateTime(1975, 12, 3);
             Db().AddPatient("Mr.", "Somchai", "Jaidee", birth.ToShortDateString(), "HN1");
-            Db().AddInitiaPat("Mr.");
+            Db().AddInitialPat("Mr.");
             Ui.Then<FormAddEditPatient>(f =>
             {
                 Assert.Equal("Mr.", Ui.Get<ComboBox>(f, "comboInitial").Text);

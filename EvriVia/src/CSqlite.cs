@@ -24,7 +24,7 @@ namespace ClassSqlite
 			execute(schema);
 		}
 
-		public DataTable LoadInitalPat()
+		public DataTable LoadInitialPat()
 		{
 			return query("SELECT Initial FROM PatientInitial");
 		}
@@ -61,7 +61,7 @@ namespace ClassSqlite
 			return execute("DELETE FROM Patient WHERE PatientID = @p0", id);
 		}
 
-		public int AddInitiaPat(string initial)
+		public int AddInitialPat(string initial)
 		{
 			return execute("INSERT INTO PatientInitial (Initial) VALUES (@p0)", initial);
 		}

@@ -92,7 +92,7 @@ namespace EvriVia
 
 		private void FormAddEditPatient_Load(object sender, System.EventArgs e)
 		{
-			dtInitial = m_cSqlite.LoadInitalPat();
+			dtInitial = m_cSqlite.LoadInitialPat();
 			comboInitial.DataSource = dtInitial;
 			comboInitial.DisplayMember = "Initial";
 			comboInitial.ValueMember = "Initial";
@@ -395,11 +395,11 @@ namespace EvriVia
 			// row is added.
 			m_iColumnCount = strArray.Length;
 
-			foreach (string strAyrayData in strArray)
+			foreach (string strArrayData in strArray)
 			{
 				// A repeated header name makes Columns.Add throw, which bImport_Click catches and
 				// shows.
-				dt1.Columns.Add(strAyrayData, System.Type.GetType("System.String"));
+				dt1.Columns.Add(strArrayData, System.Type.GetType("System.String"));
 			}
 			return dt1;
 		}
@@ -427,9 +427,9 @@ namespace EvriVia
 			int intColumnIndex = 0;                        // Column number inseide data row set
 
 			DataRow dr = dt.NewRow();
-			foreach (string strAyrayData in strArray)
+			foreach (string strArrayData in strArray)
 			{
-				dr[intColumnIndex] = strAyrayData.Trim();  // add all data in data row
+				dr[intColumnIndex] = strArrayData.Trim();  // add all data in data row
 
 				intColumnIndex++;                          // add second column of data row
 			}
@@ -507,7 +507,7 @@ namespace EvriVia
                 // This runs only after the patient row is saved, so a duplicate-key failure never
                 // adds the initial; a listed initial that was typed in is not added again.
                 if (comboInitial.FindStringExact(initial) < 0)
-                    MessageBox.Show("Add New Initial for Patient: " + m_cSqlite.AddInitiaPat(initial).ToString() + "Rows");
+                    MessageBox.Show("Add New Initial for Patient: " + m_cSqlite.AddInitialPat(initial).ToString() + "Rows");
 
                 DialogResult = DialogResult.OK;
                 Close();

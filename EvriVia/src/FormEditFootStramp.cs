@@ -276,9 +276,9 @@ namespace EvriVia
 			if (!this.InvokeRequired)
 				handleOnFootStramp();
 			else
-				this.Invoke(new handleOnFootStrampDelegrat(this.handleOnFootStramp));
+				this.Invoke(new handleOnFootStrampDelegate(this.handleOnFootStramp));
 		}
-		private delegate void handleOnFootStrampDelegrat();
+		private delegate void handleOnFootStrampDelegate();
 		private void handleOnFootStramp()
 		{
 			this.nUD.Value++;

@@ -18,7 +18,7 @@ namespace EvriVia
 		private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog1;
 		private System.ComponentModel.Container components = null;
 
-		public int MaxRacordTime
+		public int MaxRecordTime
 		{
 			get{return Convert.ToInt32(this.nLimit.Value);}
 			set{

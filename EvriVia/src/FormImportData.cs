@@ -69,7 +69,7 @@ namespace EvriVia
         /// </summary>
         private ArrayList newRow = new ArrayList();  //26/05/2021
         private Label lStatus;
-        private CSqlite m_slqlite;
+        private CSqlite m_cSqlite;
 
         //Culture info
         //Format: LongDatePattern dddd MMMM yyyy
@@ -90,7 +90,7 @@ namespace EvriVia
             // is cancelled.
             dTable = destDt;
             dateF = dateFields;
-            m_slqlite = cSqlite;
+            m_cSqlite = cSqlite;
             //Culture format event
             this.Load += new EventHandler(this.FormImportData_Load);
             // Hooked before Load, so setting SelectedIndex in Load fills lCulture at once.
@@ -890,7 +890,7 @@ namespace EvriVia
                 {
                     // Requires destination columns Initial, firstName, LastName, BirthDate and HN.
                     // recInDb sums whatever AddPatient returns.
-                    recInDb += m_slqlite.AddPatient(dr["Initial"].ToString(), 
+                    recInDb += m_cSqlite.AddPatient(dr["Initial"].ToString(), 
                         dr["firstName"].ToString(), dr["LastName"].ToString(), dr["BirthDate"].ToString(), dr["HN"].ToString());
                     lStatus.Text = "สถานะการบันทึก:" + recInDb.ToString() + "/" + totalStr;
                     lStatus.Refresh();

@@ -62,9 +62,9 @@ namespace EvriVia
 						using (FormEditVideo video = new FormEditVideo())
 						{
 							if (args.Length > 1)
-								video.MaxRacordTime = Convert.ToInt32(args[1]);
+								video.MaxRecordTime = Convert.ToInt32(args[1]);
 							if (video.ShowDialog() == DialogResult.OK)
-								Console.WriteLine(video.MaxRacordTime);
+								Console.WriteLine(video.MaxRecordTime);
 						}
 						return 0;
 					case "reports":

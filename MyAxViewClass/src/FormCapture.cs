@@ -103,7 +103,7 @@ namespace MyAxViewClass
         private decimal leftPosition;
         private decimal topPosition;
         private decimal DateLeftPosition;
-        private decimal DateTopPotision;
+        private decimal DateTopPosition;
         private bool bPauseVideo;
         private TimeSpan pauseTime;
         private bool audioViaPci;
@@ -1554,7 +1554,7 @@ namespace MyAxViewClass
                 dateFormat = ConvertToInt32(configFile.read("/myaxviewclass/config/DateFormat"));
                 dateTextColor = Color.FromName(configFile.read("/myaxviewclass/config/DateColor"));
                 DateLeftPosition = ConvertToDecimal(configFile.read("/myaxviewclass/config/DateLeft"));
-                DateTopPotision = ConvertToDecimal(configFile.read("/myaxviewclass/config/DateTop"));
+                DateTopPosition = ConvertToDecimal(configFile.read("/myaxviewclass/config/DateTop"));
                 //-------Device-------
                 deviceID = ConvertToInt32(configFile.read("/myaxviewclass/config/deviceID"));
                 videoInputID = ConvertToInt32(configFile.read("/myaxviewclass/config/videoInputID"));
@@ -1609,7 +1609,7 @@ namespace MyAxViewClass
                 configFile.update("/myaxviewclass/config/DateFormat", dateFormat.ToString());
                 configFile.update("/myaxviewclass/config/DateColor", dateTextColor.Name);
                 configFile.update("/myaxviewclass/config/DateLeft", DateLeftPosition.ToString());
-                configFile.update("/myaxviewclass/config/DateTop", DateTopPotision.ToString());
+                configFile.update("/myaxviewclass/config/DateTop", DateTopPosition.ToString());
                 //-------Device-------
                 configFile.update("/myaxviewclass/config/deviceID", deviceID.ToString());
                 configFile.update("/myaxviewclass/config/videoInputID", videoInputID.ToString());
@@ -1764,7 +1764,7 @@ namespace MyAxViewClass
             }
             if (bShowDateTime)
             {
-                overlayDateTime(dateFontName, dateFontSize, dateFontStyle, dateTextColor, DateLeftPosition, DateTopPotision, dateFormat);
+                overlayDateTime(dateFontName, dateFontSize, dateFontStyle, dateTextColor, DateLeftPosition, DateTopPosition, dateFormat);
             }
         }
 
@@ -2075,7 +2075,7 @@ namespace MyAxViewClass
             formtext.DateFormat = dateFormat;
             formtext.DateTextColor = dateTextColor;
             formtext.DateLeftPosition = DateLeftPosition;
-            formtext.DateTopPosition = DateTopPotision;
+            formtext.DateTopPosition = DateTopPosition;
             if (formtext.ShowDialog() == DialogResult.OK)
             {
                 try
@@ -2095,7 +2095,7 @@ namespace MyAxViewClass
                     dateFormat = formtext.DateFormat;
                     dateTextColor = formtext.DateTextColor;
                     DateLeftPosition = formtext.DateLeftPosition;
-                    DateTopPotision = formtext.DateTopPosition;
+                    DateTopPosition = formtext.DateTopPosition;
 
                     // Settings are applied to the running video and saved at once. Only the HN or
                     // empty text is drawn here; the file name is added by ax_video_start.
@@ -2124,7 +2124,7 @@ namespace MyAxViewClass
                     }
                     if (bShowDateTime)
                     {
-                        overlayDateTime(dateFontName, dateFontSize, dateFontStyle, dateTextColor, DateLeftPosition, DateTopPotision,dateFormat);
+                        overlayDateTime(dateFontName, dateFontSize, dateFontStyle, dateTextColor, DateLeftPosition, DateTopPosition,dateFormat);
                     }
                     // Saved straight away, so overlay changes survive even if the program ends
                     // without going through Exit.
@@ -2233,7 +2233,7 @@ namespace MyAxViewClass
         /// <summary>
         /// Negative text such as "-1" overflows and gives 0.
         /// </summary>
-        private UInt32 ConvertTouInt32(string v)
+        private UInt32 ConvertToUInt32(string v)
         {
             try
             {
