@@ -67,7 +67,7 @@ namespace EvriVia
         /// Every row added by the last Transform, until cleared. bClearTransform deletes this list
         /// and bUpdateDestTable saves it.
         /// </summary>
-        private ArrayList newRow = new ArrayList();  //26/05/2021
+        private ArrayList newRows = new ArrayList();  //26/05/2021
         private Label lStatus;
         private CSqlite m_cSqlite;
 
@@ -515,7 +515,7 @@ namespace EvriVia
 
         /// <summary>
         /// Copies every source row into dTable through the mapping list and records each new row in
-        /// newRow.
+        /// newRows.
         /// </summary>
         private void bTransform_Click(object sender, EventArgs e)
         {
@@ -526,11 +526,11 @@ namespace EvriVia
             }
             this.Cursor = Cursors.WaitCursor;
             // A new Transform replaces the rows of the last one, so each source row is saved once.
-            foreach (DataRow drDel in this.newRow)
+            foreach (DataRow drDel in this.newRows)
             {
                 drDel.Delete();
             }
-            this.newRow.Clear();
+            this.newRows.Clear();
 
             CultureInfo ci;
             ci = new CultureInfo(cbCulture.SelectedItem.ToString());
@@ -589,9 +589,9 @@ namespace EvriVia
 
                     //new record
                     recCount++;
-                    // tTransCount shows this click's count, which is what newRow holds.
+                    // tTransCount shows this click's count, which is what newRows holds.
                     dTable.Rows.Add(newRow);
-                    this.newRow.Add(newRow);
+                    this.newRows.Add(newRow);
                 }//foreach
 
                 if (count > 0)
@@ -649,17 +649,17 @@ namespace EvriVia
 
         private void bClearTransform_Click(object sender, EventArgs e)
         {
-            if(MessageBox.Show("มีรายการจำนวน " + newRow.Count.ToString() + " "  +  "ที่ต้องการลบออกไฟ", "WARNING", MessageBoxButtons.YesNo)==DialogResult.No)
+            if(MessageBox.Show("มีรายการจำนวน " + newRows.Count.ToString() + " "  +  "ที่ต้องการลบออกไฟ", "WARNING", MessageBoxButtons.YesNo)==DialogResult.No)
             {
                 return;
             }
-            foreach (DataRow drDel in newRow)
+            foreach (DataRow drDel in newRows)
             {
                 // Rows still in the Added state are removed from dTable outright by Delete, so the
                 // total count drops.
                 drDel.Delete();
             }
-            newRow.Clear();
+            newRows.Clear();
             tTransCount.Text = "0";
             tTotalCount.Text = this.dTable.Rows.Count.ToString();
         }
@@ -863,12 +863,12 @@ namespace EvriVia
         }
 
         /// <summary>
-        /// Saves every row in newRow through AddPatient, one at a time, and closes with OK when
+        /// Saves every row in newRows through AddPatient, one at a time, and closes with OK when
         /// done.
         /// </summary>
         private void bUpdateDestTable_Click(object sender, EventArgs e)
         {
-            // The last Transform count is the number of rows in newRow.
+            // The last Transform count is the number of rows in newRows.
             if (tTransCount.Text == "0")
             {
                 MessageBox.Show("ยังไม่มีรายการข้อมูลคนไข้ที่เพิ่มเข้ามาในระบบ เพื่อบันทึกลง SQLite");
@@ -879,14 +879,14 @@ namespace EvriVia
                 return;
             }
             int recInDb = 0;
-            string totalStr = newRow.Count.ToString();
+            string totalStr = newRows.Count.ToString();
             CultureInfo ci;
 
             ci = new CultureInfo("en-GB");
 
             try
             {
-                foreach (DataRow dr in newRow)
+                foreach (DataRow dr in newRows)
                 {
                     // Requires destination columns Initial, firstName, LastName, BirthDate and HN.
                     // recInDb sums whatever AddPatient returns.

@@ -8,7 +8,7 @@ using System.Collections;
 namespace ImageViewCls
 {
 	/// <summary>
-	/// Summary description for ImageControl.
+	/// Summary description for ImageControl3.
 	/// </summary>
 	public class ImageControl3 : System.Windows.Forms.UserControl
 	{
@@ -90,13 +90,12 @@ namespace ImageViewCls
 			myToolTip.SetToolTip(bZmOut1,"Click to Zoom Out an image");
 			myToolTip.SetToolTip(bInvert1,"Click to Invert image color");
 			cbFilter.Items.AddRange ( new object[]{"No Filter","Red Filter","Green Filter","Blue Filter"});
-			var t = RotateFlipType.RotateNoneFlipNone;
 			// All RotateFlipType names are listed. CbRotate_SelectedIndexChanged parses the chosen
 			// name back into the enum.
-			IEnumerator color = Enum.GetNames(t.GetType()).GetEnumerator();
-			while (color.MoveNext())
+			IEnumerator rotateNames = Enum.GetNames(typeof(RotateFlipType)).GetEnumerator();
+			while (rotateNames.MoveNext())
 			{
-				cbRotate.Items.Add(color.Current);
+				cbRotate.Items.Add(rotateNames.Current);
 			}
 			// Both indexes are set before the handlers are attached, so building the control never
 			// rotates or filters anything.
@@ -560,20 +559,20 @@ namespace ImageViewCls
 	/// override PointRef class to use with Point ArrayList	
 	/// </summary>	
 	public class PointRef {   
-		private Point m_rect;    
+		private Point m_point;    
 
 		public PointRef(Point r) 
 		{       
-			this.m_rect = r;   
+			this.m_point = r;   
 		}   
 
 		public Point Point 
 		{       
 			get{ 
-				return this.m_rect;		
+				return this.m_point;		
 			}        
 			set{ 
-				this.m_rect = value;		
+				this.m_point = value;		
 			}   
 		}
 	}
