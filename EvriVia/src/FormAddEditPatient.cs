@@ -347,13 +347,6 @@ namespace EvriVia
 					return;
 
 				string filePath = openFileDialog1.FileName;
-				string fileName;
-				string dirPath;
-				int index;
-
-				index = filePath.LastIndexOf(Path.DirectorySeparatorChar);
-				fileName = filePath.Substring(index + 1);
-				dirPath = filePath.Substring(0, index) + "\\";
 
 				//Get file path and Parse It [  Interst Field ]
 
@@ -443,8 +436,6 @@ namespace EvriVia
 		{
 			try
 			{
-				string initial = comboInitial.Text;
-
                 // In add mode there is no stored row, so the dialog just closes with OK.
                 if (!m_bAddNew)
                     MessageBox.Show("Delete Patient: " + m_cSqlite.DeletePatient(m_patientID).ToString());

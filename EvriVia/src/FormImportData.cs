@@ -880,9 +880,6 @@ namespace EvriVia
             }
             int recInDb = 0;
             string totalStr = newRows.Count.ToString();
-            CultureInfo ci;
-
-            ci = new CultureInfo("en-GB");
 
             try
             {

@@ -1981,7 +1981,7 @@ namespace MyAxViewClass
                 // Input pins belong to the chosen device, so they are refreshed before the input
                 // menu is rebuilt.
                 axVideoCap1.RefreshAudioInputPin((short)menu.Index);
-                audioDeviceID = ((MenuItem)sender).Index;
+                audioDeviceID = menu.Index;
                 refresh_othersAudioSetup();
             }
             catch (Exception Exp)
