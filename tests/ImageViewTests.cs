@@ -6,7 +6,7 @@ using Xunit;
 
 namespace EvriVia.Tests
 {
-    /// <summary>Jobs 1-7: ImageControl2 and ImageControl3 driven through their buttons, lists and bars.</summary>
+    /// <summary>ImageControl2 and ImageControl3 driven through their buttons, lists and bars.</summary>
     public class ImageViewTests
     {
         static readonly string[] Art = { "bInvert1", "bWin1", "bPan1", "bZmIn1", "bZmOut1" };
@@ -57,7 +57,7 @@ namespace EvriVia.Tests
         }
 
         [Fact]
-        public void Job1_ButtonsDoNothingWithoutPictureThenFitActualSizeAndZoomAboutTheCentre()
+        public void ButtonsDoNothingWithoutPictureThenFitActualSizeAndZoomAboutTheCentre()
         {
             ImageControl2 c = new ImageControl2();
             using (Host(c))
@@ -88,7 +88,7 @@ namespace EvriVia.Tests
         }
 
         [Fact]
-        public void Job2_PanDragMovesAreaDragFillsTheFrameWheelZooms()
+        public void PanDragMovesAreaDragFillsTheFrameWheelZooms()
         {
             ImageControl2 c = new ImageControl2();
             using (Host(c))
@@ -118,7 +118,7 @@ namespace EvriVia.Tests
         }
 
         [Fact]
-        public void Job3_InvertChangesTheShownPictureBeforeTheEventAndLeavesTheGivenOne()
+        public void InvertChangesTheShownPictureBeforeTheEventAndLeavesTheGivenOne()
         {
             ImageControl2 c = new ImageControl2();
             using (Host(c))
@@ -134,7 +134,7 @@ namespace EvriVia.Tests
         }
 
         [Fact]
-        public void Job4_NewPictureShowsItsSizeAndResetsTheBarsWithoutTouchingIt()
+        public void NewPictureShowsItsSizeAndResetsTheBarsWithoutTouchingIt()
         {
             ImageControl3 c = new ImageControl3();
             using (Host(c))
@@ -154,7 +154,7 @@ namespace EvriVia.Tests
         }
 
         [Fact]
-        public void Job5_RotateListTurnsThePicture()
+        public void RotateListTurnsThePicture()
         {
             ImageControl3 c = new ImageControl3();
             using (Host(c))
@@ -167,7 +167,7 @@ namespace EvriVia.Tests
         }
 
         [Fact]
-        public void Job6_FiltersStackAndNoFilterBringsBackTheGivenPictureEveryTime()
+        public void FiltersStackAndNoFilterBringsBackTheGivenPictureEveryTime()
         {
             ImageControl3 c = new ImageControl3();
             using (Host(c))
@@ -196,7 +196,7 @@ namespace EvriVia.Tests
         }
 
         [Fact]
-        public void Job7_BarsWorkFromThePictureBeforeTheyMovedAndGiveItBackAt0And25()
+        public void BarsWorkFromThePictureBeforeTheyMovedAndGiveItBackAt0And25()
         {
             ImageControl3 c = new ImageControl3();
             using (Host(c))

@@ -11,7 +11,7 @@ using MyAxViewClass;
 namespace EvriVia
 {
 	/// <summary>
-	/// The program's start: EvriVia.exe COMMAND ... opens the window of one job, with the patient
+	/// The program's start: EvriVia.exe COMMAND ... opens one of its windows, with the patient
 	/// and physician database EvriVia.db beside the program.
 	/// </summary>
 	public static class Program
