@@ -24,7 +24,7 @@ namespace EvriVia
 			set{
 				// Values outside 10 to 3600 fall back to 60, because NumericUpDown throws when
 				// Value is set outside Minimum and Maximum.
-				if (value<= 3600 & value >= 10)
+				if (value<= nLimit.Maximum & value >= nLimit.Minimum)
 					nLimit.Value = value;
 				else
 					nLimit.Value = 60;
